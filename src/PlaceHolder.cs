@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlaceHolder : MonoBehaviour
+{
+    public bool empty = true;
+}
