@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// One class, as the stand-in's scene and clock are static. Each test starts at the menu.
+public class GameTests
+{
+    readonly StringWriter log = new StringWriter();
+
+    public GameTests()
+    {
+        Console.SetOut(log);
+        Program.Load(0);
+    }
+
+    // Types lines as a player would; returns what the game printed for them.
+    string Type(params string[] lines)
+    {
+        int start = log.GetStringBuilder().Length;
+        foreach (string line in lines)
+            Program.Do(line);
+        return log.ToString().Substring(start);
+    }
+
+    static GameManager Kitchen => GameObject.Find("Kitchen").GetComponent<GameManager>();
+
+    [Fact]
+    public void MenuTogglesTheTutorialAndPlayOpensTheKitchen()
+    {
+        Assert.Contains("shown", Type("tutorial"));
+        Assert.Contains("hidden", Type("tutorial"));
+        Type("tutorial");
+        Assert.Contains("hidden", Type("close"));
+        Assert.Contains("Unknown here: next", Type("next"));
+        Assert.Contains("Potion: ", Type("play"));
+    }
+
+    [Fact]
+    public void ExitClosesTheGame()
+    {
+        Console.SetIn(new StringReader("exit\ntutorial\n"));
+        Program.Main();
+        Assert.DoesNotContain("shown", log.ToString());
+    }
+
+    [Fact]
+    public void KitchenStartsWithShelvesARecipeAndTheOpeningLine()
+    {
+        Type("play");
+        GameManager kitchen = Kitchen;
+        for (int i = 0; i < kitchen.objects.Length; i++)
+            Assert.Equal(kitchen.witch[i].position, GameObject.Find(kitchen.objects[i].name).transform.position);
+        Assert.Equal(4, kitchen.recipeNeedsText.Select(need => need.text).Intersect(kitchen.objects.Select(o => o.name)).Count());
+        Assert.NotEqual("", kitchen.potionName.text);
+        Assert.Contains("Where are the Ingredients", Type("wait 6.9"));
+        Assert.Contains("Subtitle: \n", Type("wait 0.1"));
+    }
+
+    [Fact]
+    public void CameraButtonsCycleTheFourViewsBothWays()
+    {
+        Type("play");
+        Transform cam = Kitchen.cam.transform;
+        var views = new Vector3[5];
+        for (int i = 0; i < 5; i++)
+        {
+            views[i] = cam.position;
+            Type("next");
+        }
+        Assert.Equal(4, views.Distinct().Count());
+        Assert.Equal(views[0], views[4]);
+        Type("prev", "prev");
+        Assert.Equal(views[3], cam.position);
+    }
+
+    [Fact]
+    public void ClickingAnIngredientLiftsAndTurnsItAndRightPutsItBack()
+    {
+        Type("play");
+        GameManager kitchen = Kitchen;
+        string listed = kitchen.objectNames[0];
+        Transform held = GameObject.Find(listed).transform;
+        Vector3 shelf = held.position, cam = kitchen.cam.transform.position;
+        Assert.Contains("(sound: Pick Up)", Type("click " + listed));
+        Assert.Equal(new Vector3(cam.x - 1, cam.y - .5f, cam.z), held.position);
+        Assert.Equal(Color.green, kitchen.recipeNeedsText[0].color);
+        Assert.Contains(kitchen.subtitleText.text, new[] { "I Found", "Nice", "Done", "One More Thing is Lessen" });
+        float angle = held.rotation.eulerAngles.y;
+        Type("wait 1.9");
+        Assert.True(held.rotation.eulerAngles.y > angle);
+        Type("right");
+        Assert.Equal(shelf, held.position);
+        angle = held.rotation.eulerAngles.y;
+        Type("wait 0.2");
+        Assert.Equal(angle, held.rotation.eulerAngles.y);
+    }
+
+    [Fact]
+    public void FindingAllFourThenTheCauldronBrewsAPotionAndStartsANewRound()
+    {
+        Type("play");
+        GameManager kitchen = Kitchen;
+        string[] recipe = (string[])kitchen.objectNames.Clone();
+        Assert.DoesNotContain("Nicee!", Type("click Cauldron"));
+        string output = "";
+        foreach (string name in recipe)
+            output = Type("click " + name, "wait 2.5");
+        Assert.All(recipe, name => Assert.Null(GameObject.Find(name)));
+        Assert.Contains("Let's Mix These Items", output);
+        output = Type("click Cauldron");
+        Assert.Contains("(sound: Boiling)", output);
+        Assert.Contains("Subtitle: Nicee!", output);
+        Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name)));
+        Type("wait 4.5");
+        Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name + "(Clone)")));
+        Assert.Contains("Potion is Ready to Sell", Type("wait 1.5"));
+        Assert.NotNull(GameObject.Find("Bottle(Clone)"));
+        Type("wait 2");
+        Assert.Null(GameObject.Find("Bottle(Clone)"));
+        Assert.All(kitchen.recipeNeedsText, need => Assert.Equal(Color.white, need.color));
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void EscapeGoesBackToTheMenu()
+    {
+        Type("play");
+        Assert.Contains("Menu.", Type("esc"));
+    }
+}
