@@ -172,6 +172,8 @@ public class GameManager : MonoBehaviour
                             recipeNeedsText[i].GetComponent<Text>().color = UnityEngine.Color.green;
                         }
                     }
+                    if (System.Array.IndexOf(objectNames, name) == -1)
+                        StartCoroutine(ShowMessage(subtitleFalse[Random.Range(0, subtitleFalse.Length)], 3.5f));
                 }
             }
         }
@@ -181,10 +183,10 @@ public class GameManager : MonoBehaviour
 
     IEnumerator findedObject(string objectName)
     {
-        findObject[sayac] = GameObject.Find(objectName);
+        int slot = sayac++;
+        findObject[slot] = GameObject.Find(objectName);
         yield return new WaitForSeconds(2);
-        findObject[sayac].gameObject.SetActive(false);
-        sayac++;
+        findObject[slot].gameObject.SetActive(false);
     }
 
     private void GetBackItems()
@@ -244,7 +246,7 @@ public class GameManager : MonoBehaviour
             recipeNeedsText[i].GetComponent<Text>().color = UnityEngine.Color.white;
             objectNames[i] = "";
         }
-        MakePotion();
+        bitir = false;
         GetPotion();
         SetTexts();
         CreatePotionName();

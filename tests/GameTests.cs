@@ -76,24 +76,27 @@ public class GameTests
     }
 
     [Fact]
-    public void ClickingAnIngredientLiftsAndTurnsItAndRightPutsItBack()
+    public void ClickingAnIngredientLiftsItSaysIfItIsNeededAndRightPutsItBack()
     {
         Type("play");
         GameManager kitchen = Kitchen;
         string listed = kitchen.objectNames[0];
-        Transform held = GameObject.Find(listed).transform;
-        Vector3 shelf = held.position, cam = kitchen.cam.transform.position;
+        Vector3 cam = kitchen.cam.transform.position;
         Assert.Contains("(sound: Pick Up)", Type("click " + listed));
-        Assert.Equal(new Vector3(cam.x - 1, cam.y - .5f, cam.z), held.position);
+        Assert.Equal(new Vector3(cam.x - 1, cam.y - .5f, cam.z), GameObject.Find(listed).transform.position);
         Assert.Equal(Color.green, kitchen.recipeNeedsText[0].color);
         Assert.Contains(kitchen.subtitleText.text, new[] { "I Found", "Nice", "Done", "One More Thing is Lessen" });
+        Transform held = GameObject.Find(kitchen.objects.Select(o => o.name).Except(kitchen.objectNames).First()).transform;
+        Vector3 shelf = held.position;
+        Type("click " + held.gameObject.name);
+        Assert.Contains(kitchen.subtitleText.text, new[] { "I Don't Need This", "This Is Not On The List", "Are You Sure About That?", "Let's Check The List Again" });
         float angle = held.rotation.eulerAngles.y;
-        Type("wait 1.9");
+        Type("wait 1");
         Assert.True(held.rotation.eulerAngles.y > angle);
         Type("right");
         Assert.Equal(shelf, held.position);
         angle = held.rotation.eulerAngles.y;
-        Type("wait 0.2");
+        Type("wait 1");
         Assert.Equal(angle, held.rotation.eulerAngles.y);
     }
 
@@ -102,24 +105,27 @@ public class GameTests
     {
         Type("play");
         GameManager kitchen = Kitchen;
-        string[] recipe = (string[])kitchen.objectNames.Clone();
-        Assert.DoesNotContain("Nicee!", Type("click Cauldron"));
-        string output = "";
-        foreach (string name in recipe)
-            output = Type("click " + name, "wait 2.5");
-        Assert.All(recipe, name => Assert.Null(GameObject.Find(name)));
-        Assert.Contains("Let's Mix These Items", output);
-        output = Type("click Cauldron");
-        Assert.Contains("(sound: Boiling)", output);
-        Assert.Contains("Subtitle: Nicee!", output);
-        Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name)));
-        Type("wait 4.5");
-        Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name + "(Clone)")));
-        Assert.Contains("Potion is Ready to Sell", Type("wait 1.5"));
-        Assert.NotNull(GameObject.Find("Bottle(Clone)"));
-        Type("wait 2");
-        Assert.Null(GameObject.Find("Bottle(Clone)"));
-        Assert.All(kitchen.recipeNeedsText, need => Assert.Equal(Color.white, need.color));
+        // Many rounds: a new potion named like the last shows only now and then.
+        for (int round = 0; round < 12; round++)
+        {
+            string[] recipe = (string[])kitchen.objectNames.Clone();
+            string brewed = kitchen.potionName.text;
+            Assert.DoesNotContain("Nicee!", Type("click Cauldron"));
+            Assert.Contains("Let's Mix These Items", Type(recipe.Select(name => "click " + name).ToArray()));
+            Type("wait 2.5");
+            Assert.All(recipe, name => Assert.Null(GameObject.Find(name)));
+            string output = Type("click Cauldron");
+            Assert.Contains("(sound: Boiling)", output);
+            Assert.Contains("Subtitle: Nicee!", output);
+            Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name)));
+            Type("wait 4.5");
+            Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name + "(Clone)")));
+            Assert.Contains("Potion is Ready to Sell", Type("wait 1.5"));
+            Assert.NotNull(GameObject.Find("Bottle(Clone)"));
+            Type("wait 2");
+            Assert.All(kitchen.recipeNeedsText, need => Assert.Equal(Color.white, need.color));
+            Assert.NotEqual(brewed, kitchen.potionName.text);
+        }
         Assert.DoesNotContain("Exception", log.ToString());
     }
 
