@@ -135,9 +135,9 @@ public class GameManager : MonoBehaviour
             {
                 if (materialsCollected)
                 {
-                    materialsCollected = false;
                     if (hit.collider.tag == "Finish")
                     {
+                        materialsCollected = false;
                         StartCoroutine(ShowMessage("Nicee!", 3.5f));
                         boiling.Play();
                         StartCoroutine(PotionWait());
@@ -165,7 +165,8 @@ public class GameManager : MonoBehaviour
                         if (name == objectNames[i])
                         {
                             StartCoroutine(ShowMessage(subtitleTrue[Random.Range(0, subtitleTrue.Length)], 3.5f));
-                            StartCoroutine(findedObject(name));
+                            if (recipeNeedsText[i].GetComponent<Text>().color != UnityEngine.Color.green)
+                                StartCoroutine(findedObject(name));
                         }
                         if (name == recipeNeedsText[i].text)
                         {
@@ -186,7 +187,8 @@ public class GameManager : MonoBehaviour
         int slot = sayac++;
         findObject[slot] = GameObject.Find(objectName);
         yield return new WaitForSeconds(2);
-        findObject[slot].gameObject.SetActive(false);
+        if (sayac > slot) // else the cauldron has already given it back
+            findObject[slot].gameObject.SetActive(false);
     }
 
     private void GetBackItems()
@@ -233,8 +235,10 @@ public class GameManager : MonoBehaviour
         if (recipeNeedsText[0].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[1].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[2].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[3].GetComponent<Text>().color == UnityEngine.Color.green)
         {
             if (!bitir)
+            {
                 StartCoroutine(ShowMessage("Let's Mix These Items", 3.5f));
-            materialsCollected = true;
+                materialsCollected = true;
+            }
             bitir = true;
         }
     }

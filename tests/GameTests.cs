@@ -111,12 +111,17 @@ public class GameTests
             string[] recipe = (string[])kitchen.objectNames.Clone();
             string brewed = kitchen.potionName.text;
             Assert.DoesNotContain("Nicee!", Type("click Cauldron"));
-            Assert.Contains("Let's Mix These Items", Type(recipe.Select(name => "click " + name).ToArray()));
-            Type("wait 2.5");
-            Assert.All(recipe, name => Assert.Null(GameObject.Find(name)));
+            Assert.Contains("Let's Mix These Items", Type(recipe.Append(recipe[0]).Select(name => "click " + name).ToArray()));
+            // Odd rounds mix before the found ones are gone.
+            if (round % 2 == 0)
+            {
+                Type("wait 2.5");
+                Assert.All(recipe, name => Assert.Null(GameObject.Find(name)));
+            }
             string output = Type("click Cauldron");
             Assert.Contains("(sound: Boiling)", output);
             Assert.Contains("Subtitle: Nicee!", output);
+            Assert.DoesNotContain("Boiling", Type("click Cauldron"));
             Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name)));
             Type("wait 4.5");
             Assert.All(recipe, name => Assert.NotNull(GameObject.Find(name + "(Clone)")));

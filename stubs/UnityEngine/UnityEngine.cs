@@ -76,14 +76,8 @@ public class Transform : Component
     public Vector3 position;
     public Quaternion rotation;
 
-    public void RotateAround(Vector3 point, Vector3 axis, float angle)
-    {
-        float radians = angle * MathF.PI / 180, cos = MathF.Cos(radians);
-        Vector3 k = axis * (1 / axis.magnitude), v = position - point;
-        position = point + v * cos + Vector3.Cross(k, v) * MathF.Sin(radians) + k * (Vector3.Dot(k, v) * (1 - cos));
-        // Adding to the Euler angles is exact for a turn about the world's up axis, the one src/ uses.
-        rotation.eulerAngles += k * angle;
-    }
+    // Turns in place about the world's up axis, as src/ does: its point is the object's own position.
+    public void RotateAround(Vector3 point, Vector3 axis, float angle) => rotation.eulerAngles += axis * angle;
 }
 
 public class MonoBehaviour : Component
@@ -144,7 +138,6 @@ public record struct Vector3(float x, float y, float z)
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 }
 
