@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
         int arr = 0;
         while (arr < 4)
         {
-            randomObje = objects[Random.Range(0, objects.Length)].name.ToString();
+            randomObje = objects[Random.Range(0, objects.Length)].name;
             if (System.Array.IndexOf(objectNames, randomObje) == -1)
             {
                 objectNames[arr] = randomObje;
@@ -81,7 +81,6 @@ public class GameManager : MonoBehaviour
             }
         }
         materialsCollected = false;
-        arr = 0;
     }
 
     //Objelerin isimlerini değiştiriyor
@@ -99,7 +98,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < objects.Length; i++)
         {
             var spawned = Instantiate(objects[i], witch[i].transform.position, Quaternion.identity);
-            spawned.name = objects[i].name.ToString();
+            spawned.name = objects[i].name;
         }
     }
 
@@ -165,12 +164,12 @@ public class GameManager : MonoBehaviour
                         if (name == objectNames[i])
                         {
                             StartCoroutine(ShowMessage(subtitleTrue[Random.Range(0, subtitleTrue.Length)], 3.5f));
-                            if (recipeNeedsText[i].GetComponent<Text>().color != UnityEngine.Color.green)
+                            if (recipeNeedsText[i].color != Color.green)
                                 StartCoroutine(findedObject(name));
                         }
                         if (name == recipeNeedsText[i].text)
                         {
-                            recipeNeedsText[i].GetComponent<Text>().color = UnityEngine.Color.green;
+                            recipeNeedsText[i].color = Color.green;
                         }
                     }
                     if (System.Array.IndexOf(objectNames, name) == -1)
@@ -188,14 +187,14 @@ public class GameManager : MonoBehaviour
         findObject[slot] = GameObject.Find(objectName);
         yield return new WaitForSeconds(2);
         if (sayac > slot) // else the cauldron has already given it back
-            findObject[slot].gameObject.SetActive(false);
+            findObject[slot].SetActive(false);
     }
 
     private void GetBackItems()
     {
         for (int i = 0; i < 4; i++)
         {
-            findObject[i].gameObject.SetActive(true);
+            findObject[i].SetActive(true);
         }
         sayac = 0;
     }
@@ -232,7 +231,7 @@ public class GameManager : MonoBehaviour
     bool bitir = false;
     private void Validation()
     {
-        if (recipeNeedsText[0].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[1].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[2].GetComponent<Text>().color == UnityEngine.Color.green && recipeNeedsText[3].GetComponent<Text>().color == UnityEngine.Color.green)
+        if (recipeNeedsText[0].color == Color.green && recipeNeedsText[1].color == Color.green && recipeNeedsText[2].color == Color.green && recipeNeedsText[3].color == Color.green)
         {
             if (!bitir)
             {
@@ -247,7 +246,7 @@ public class GameManager : MonoBehaviour
     {
         for (int i = 0; i < recipeNeedsText.Length; i++)
         {
-            recipeNeedsText[i].GetComponent<Text>().color = UnityEngine.Color.white;
+            recipeNeedsText[i].color = Color.white;
             objectNames[i] = "";
         }
         bitir = false;
@@ -262,7 +261,7 @@ public class GameManager : MonoBehaviour
         materialsCollected = false;
         yield return new WaitForSeconds(6f);
         StartCoroutine(ShowMessage("Potion is Ready to Sell", 3.5f));
-        var potion = Instantiate(readyPotion[Random.Range(0, readyPotion.Length)], new Vector3(cam.transform.position.x + -1, cam.transform.position.y - 1.2f, cam.transform.position.z), Quaternion.identity);
+        var potion = Instantiate(readyPotion[Random.Range(0, readyPotion.Length)], new Vector3(cam.transform.position.x - 1, cam.transform.position.y - 1.2f, cam.transform.position.z), Quaternion.identity);
         yield return new WaitForSeconds(2f);
         Destroy(potion);
         FinishPotion();
@@ -291,7 +290,7 @@ public class GameManager : MonoBehaviour
             {
                 if (objects[i].name == objectNames[j])
                 {
-                    selectedObjects[arr] = objects[i].gameObject;
+                    selectedObjects[arr] = objects[i];
                     arr++;
                 }
             }
@@ -327,7 +326,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator ShowMessage(string message, float time = 3.5f)
     {
-        subtitleText.text = message.ToString();
+        subtitleText.text = message;
         yield return new WaitForSeconds(time);
         subtitleText.text = "";
         yield return new WaitForSeconds(.5f); 

@@ -39,8 +39,6 @@ public class GameObject : Object
         scene.Add(this);
     }
 
-    public GameObject gameObject => this;
-
     public void SetActive(bool value) => active = value;
 
     public T GetComponent<T>() where T : Component => (T)components.Find(component => component is T);
@@ -60,8 +58,6 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public string tag => gameObject.tag;
-
-    public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
     internal Component CopyTo(GameObject owner)
     {
