@@ -70,14 +70,14 @@ public class GameManager : MonoBehaviour
 
     public void GetPotion()
     {
-        int arr = 0;
-        while (arr < 4)
+        int count = 0;
+        while (count < 4)
         {
             randomObje = objects[Random.Range(0, objects.Length)].name;
             if (System.Array.IndexOf(objectNames, randomObje) == -1)
             {
-                objectNames[arr] = randomObje;
-                arr++;
+                objectNames[count] = randomObje;
+                count++;
             }
         }
         materialsCollected = false;
@@ -283,15 +283,15 @@ public class GameManager : MonoBehaviour
 
     IEnumerator SpawnLastObjects()
     {
-        int arr = 0;
+        int count = 0;
         for (int i = 0; i < objects.Length; i++)
         {
             for (int j = 0; j < 4; j++)
             {
                 if (objects[i].name == objectNames[j])
                 {
-                    selectedObjects[arr] = objects[i];
-                    arr++;
+                    selectedObjects[count] = objects[i];
+                    count++;
                 }
             }
         }
