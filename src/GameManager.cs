@@ -136,7 +136,6 @@ public class GameManager : MonoBehaviour
                 {
                     if (hit.collider.tag == "Finish")
                     {
-                        materialsCollected = false;
                         StartCoroutine(ShowMessage("Nicee!", 3.5f));
                         boiling.Play();
                         StartCoroutine(PotionWait());
